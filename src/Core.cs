@@ -3,6 +3,8 @@ using UnityEngine;
 using System;
 using System.IO;
 
+[assembly: MelonInfo(typeof(Flashlizzy_Booster.Core), "Flashlizzy Booster", "1.0.0")]
+
 namespace Flashlizzy_Booster
 {
     public class Core : MelonMod

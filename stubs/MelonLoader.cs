@@ -10,6 +10,13 @@ namespace MelonLoader
         public virtual void OnSceneWasLoaded(int buildIndex, string sceneName) { }
         public virtual void OnUpdate() { }
     }
+
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public class MelonInfoAttribute : Attribute
+    {
+        public readonly Type SystemType;
+        public MelonInfoAttribute(Type type, string name, string version, string author = null, string downloadLink = null) => SystemType = type;
+    }
 }
 
 namespace MelonLoader.Utils
