@@ -128,15 +128,15 @@ namespace Flashlizzy_Booster
                 string key = parts[0].Trim();
                 string val = parts[1].Trim();
 
-                // Unknown keys are ignored, and later lines for the same key override earlier
+                // Unknown keys are ignored, and later valid lines for a key override earlier
                 // ones.
                 switch (key)
                 {
-                    case "intensityUpKey": Enum.TryParse(val, out intensityUpKey); break;
-                    case "intensityDownKey": Enum.TryParse(val, out intensityDownKey); break;
-                    case "defaultIntensity": float.TryParse(val, out defaultIntensity); break;
-                    case "lightRange": float.TryParse(val, out lightRange); break;
-                    case "lightAngle": float.TryParse(val, out lightAngle); break;
+                    case "intensityUpKey": if (Enum.TryParse(val, out KeyCode upKey)) intensityUpKey = upKey; break;
+                    case "intensityDownKey": if (Enum.TryParse(val, out KeyCode downKey)) intensityDownKey = downKey; break;
+                    case "defaultIntensity": if (float.TryParse(val, out float intensity)) defaultIntensity = intensity; break;
+                    case "lightRange": if (float.TryParse(val, out float range)) lightRange = range; break;
+                    case "lightAngle": if (float.TryParse(val, out float angle)) lightAngle = angle; break;
                     case "lightColor": lightColor = ParseColor(val); break;
                 }
             }

@@ -15,7 +15,7 @@ namespace MelonLoader
     public class MelonInfoAttribute : Attribute
     {
         public readonly Type SystemType;
-        public MelonInfoAttribute(Type type, string name, string version, string author = null, string downloadLink = null) => SystemType = type;
+        public MelonInfoAttribute(Type type, string name, string version) => SystemType = type;
     }
 }
 

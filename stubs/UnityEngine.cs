@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine, which runs only inside a game: plain objects with just what the mod,
-// its host and the tests call. Nothing is drawn; Input answers from the keys the host marks as pressed.
+// its host and the tests call. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -69,7 +69,7 @@ public class Camera : Behaviour
     public static Camera main;
 }
 
-public enum KeyCode { F, LeftBracket, RightBracket, PageUp, PageDown }
+public enum KeyCode { None, F, LeftBracket, RightBracket, PageUp, PageDown }
 
 public static class Input
 {

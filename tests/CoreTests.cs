@@ -57,7 +57,7 @@ public class CoreTests
     public void SettingsFileIsRead()
     {
         var light = Start("intensityUpKey=PageUp\nintensityDownKey=PageDown\ndefaultIntensity=5\ndefaultIntensity=7=1\n" +
-            "lightColor=blue\nlightRange=30\nlightAngle=45\nbogus=1");
+            "lightColor=blue\nlightRange=30\nlightAngle=45\nbogus=1\nintensityUpKey=PgUp\nlightRange=3O");
         Assert.Equal((7f, 30f, 45f, Color.blue), (light.intensity, light.range, light.spotAngle, light.color));
         Frame(KeyCode.F);
         Assert.Equal(8f, Frame(KeyCode.PageUp));

@@ -1,5 +1,5 @@
 // Example host: does MelonLoader's and the game's part. It starts the mod that the assembly's MelonInfo names,
-// then reads a frame a line: the KeyCode names pressed, or "scene NAME"; the current folder is the game's.
+// then reads a frame a line: the KeyCode names pressed, or "scene NAME".
 using System;
 using System.Reflection;
 using MelonLoader;
